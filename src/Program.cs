@@ -28,7 +28,7 @@ namespace Belvanor.PodaciDenik.WinApp
             string privatePath = string.Format(privateBinPath, AppDomain.CurrentDomain.RelativeSearchPath);
             MethodInfo setPrivateBinPathMethod =
                 typeof(AppDomain).GetMethod("InternalSetPrivateBinPath", BindingFlags.NonPublic | BindingFlags.Instance);
-            setPrivateBinPathMethod.Invoke(AppDomain.CurrentDomain, new object[] { privatePath });
+            setPrivateBinPathMethod?.Invoke(AppDomain.CurrentDomain, new object[] { privatePath });
         }
 
         /// <summary>
