@@ -90,6 +90,7 @@ namespace Belvanor.PodaciDenik.Testy
         [Theory]
         [InlineData("/cfgSpravce /admin", @"Spravce\", true)]
         [InlineData("/cfgSpravce /admin /noadmin", @"Spravce\", false)]
+        [InlineData("/cfgSpravce", @"Spravce\", false)]
         [InlineData("/cfgNeni /admin", "", false)]
         public void KonfiguraceASpravce(string args, string slozka, bool spravce)
         {
