@@ -46,10 +46,9 @@ namespace Belvanor.PodaciDenik.WinApp
         {
             //prava
             ZobrazitAdministraci = ProgramWin.UzivatelJeSpravce;
-            bool zobrazitDs = false;
             ZobrazitAdministraciDs =
                 ZobrazitPristupyKUctumDs =
-                ZobrazitUctyDs = zobrazitDs;
+                ZobrazitUctyDs = false;
 
             // The print group moves to the last position, after all other administration groups.
             dostupneAdministrace.Groups.Move(dostupneAdministrace.Groups.IndexOf(administraceTisk), dostupneAdministrace.Groups.Count - 1);
